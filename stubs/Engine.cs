@@ -47,7 +47,7 @@ public static class Engine
         // Physics before Update, as in Unity.
         foreach (Rigidbody2D body in Components<Rigidbody2D>())
             body.transform.position += body.velocity * deltaTime;
-        // Touching circles send OnTriggerEnter2D to both.
+        // Touching circles send OnTriggerEnter2D to both, each frame they touch.
         List<Collider2D> colliders = Components<Collider2D>();
         foreach (Collider2D a in colliders)
             foreach (Collider2D b in colliders.Where(b => b != a && Touch(a, b)))
