@@ -93,7 +93,11 @@ public static class Host
     // A button not in the scene does nothing.
     static readonly Dictionary<string, Action<string[]>> commands = new()
     {
-        ["frames"] = w => Enumerable.Range(0, int.Parse(w[1])).ToList().ForEach(_ => Engine.Frame(1 / 60f)),
+        ["frames"] = w =>
+        {
+            for (int i = int.Parse(w[1]); i > 0; i--)
+                Engine.Frame(1 / 60f);
+        },
         ["axis"] = w => Input.axes["Horizontal"] = Parse(w[1]),
         ["keys"] = w => Input.keys = w.Skip(1).Select(Enum.Parse<KeyCode>).ToHashSet(),
         ["touch"] = w => Input.touches = w.Length > 1 ? new() { new Touch(new Vector2(Parse(w[1]), Parse(w[2])), Enum.Parse<TouchPhase>(w[3])) } : new(),

@@ -24,9 +24,10 @@ public class JobTests
     static GameObject Run()
     {
         Load(1, "frames 1");
-        Object.Destroy(Host.Find<EnemySpawner>().gameObject);
+        EnemySpawner spawner = Host.Find<EnemySpawner>();
+        Object.Destroy(spawner.gameObject);
         Object.Destroy(GameObject.Find("Enemy"));
-        return Host.Find<EnemySpawner>().enemyPrefab;
+        return spawner.enemyPrefab;
     }
 
     static Enemy Place(GameObject prefab, float y, float speed)
