@@ -61,6 +61,7 @@ public class Enemy : MonoBehaviour
         else
         {
             LevelLoader.instance.OpenLevel(0);
+            Destroy(gameObject);
         }
     }
     private void DestroyThis()
