@@ -11,9 +11,8 @@ public class EnemySpawner : MonoBehaviour
     public GameObject background2;
     void Start()
     {
-        float sw = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
         minX = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).x;
-        maxX = sw;
+        maxX = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
         // On screens wider than frame, spawns are held to the range -frame to frame.
         if (maxX > frame)
         {

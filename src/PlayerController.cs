@@ -21,9 +21,8 @@ public class PlayerController : MonoBehaviour
     {
         rb = GetComponent<Rigidbody2D>();
 
-        float sw =  Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
         minX = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).x;
-        maxX = sw;
+        maxX = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
          // On screens wider than frame, movement is held to the range -frame to frame.
          if (maxX > frame)
         {
