@@ -44,7 +44,7 @@ public class Enemy : MonoBehaviour
             }
         }
         // This check also runs after a projectile hit that already destroyed this enemy.
-        if (player != null && other.gameObject == player.gameObject)
+        if (player != null && other.gameObject == player)
         {
             FinishGame();
         }

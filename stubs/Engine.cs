@@ -115,7 +115,6 @@ public class GameObject : Object
     internal readonly List<Component> components = new();
     public string tag;
     public Transform transform { get; }
-    public GameObject gameObject => this;
 
     public GameObject(string name)
     {
